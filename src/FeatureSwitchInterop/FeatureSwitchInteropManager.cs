@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using FeatureSwitch;
 
 namespace FeatureSwitchInterop
 {
@@ -12,6 +13,52 @@ namespace FeatureSwitchInterop
         private unsafe FeatureSwitchesUpdatedDelegate _FeatureSwitchesUpdatedDelegate;
 
         private unsafe FeatureSwitchInteropManagerImpl* _featureSwitchInteropManagerImpl;
+
+        public unsafe FeatureSwitchInteropManager()
+        {
+            this.SetupCallback();
+            _featureSwitchInteropManagerImpl = (FeatureSwitchInteropManagerImpl*)Marshal.AllocHGlobal(sizeof(FeatureSwitchInteropManagerImpl));
+            *_featureSwitchInteropManagerImpl = new FeatureSwitchInteropManagerImpl(Marshal.GetFunctionPointerForDelegate(_FeatureSwitchesUpdatedDelegate));
+        }
+
+        public void RegisterFeature(string featureName, [MarshalAs(UnmanagedType.U1)] bool enabled)
+        {
+            FeatureSwitchManager.RegisterFeature(featureName, enabled);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool IsFeatureEnabled(string featureName)
+        {
+            bool enabled;
+            if (!FeatureSwitchManager.TryGetFeature(featureName, out enabled))
+            {
+                throw new FeatureNotRegisteredException();
+            }
+            return enabled;
+        }
+
+        public unsafe void RegisterForUpdates()
+        {
+            // The impl is the native observer: its first 8 bytes hold the callback's function pointer.
+            FeatureSwitchManager.AddObserver((IFeatureSwitchObserver*)_featureSwitchInteropManagerImpl);
+        }
+
+        public unsafe void UnregisterForUpdates()
+        {
+            FeatureSwitchManager.RemoveObserver((IFeatureSwitchObserver*)_featureSwitchInteropManagerImpl);
+        }
+
+        private unsafe void dtor()
+        {
+            FeatureSwitchInteropManagerImpl* item = _featureSwitchInteropManagerImpl;
+            if (item != null)
+            {
+                FeatureSwitchManager.RemoveObserver((IFeatureSwitchObserver*)item);
+                Marshal.FreeHGlobal((IntPtr)item);
+            }
+            // Cleared so a later call skips the native release.
+            _featureSwitchInteropManagerImpl = null;
+        }
 
         private void SetupCallback()
         {

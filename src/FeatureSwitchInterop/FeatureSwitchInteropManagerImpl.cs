@@ -14,5 +14,10 @@ namespace FeatureSwitchInterop
         /// The one field spans only 8 of the declared 16 bytes.
         /// </summary>
         private long lx;
+
+        internal FeatureSwitchInteropManagerImpl(IntPtr featureSwitchesUpdated)
+        {
+            lx = (long)featureSwitchesUpdated;
+        }
     }
 }
