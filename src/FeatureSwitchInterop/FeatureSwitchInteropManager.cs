@@ -53,7 +53,7 @@ namespace FeatureSwitchInterop
             FeatureSwitchInteropManagerImpl* item = _featureSwitchInteropManagerImpl;
             if (item != null)
             {
-                FeatureSwitchManager.RemoveObserver((IFeatureSwitchObserver*)item);
+                this.UnregisterForUpdates();
                 Marshal.FreeHGlobal((IntPtr)item);
             }
             // Cleared so a later call skips the native release.
