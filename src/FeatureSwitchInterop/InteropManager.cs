@@ -28,6 +28,8 @@ namespace FeatureSwitchInterop
                     num++;
                 } while (num < this._GCHandleList.Count);
             }
+            // Emptied so a second call does not free the same handles again.
+            this._GCHandleList.Clear();
             InteropManagerImpl* item = this.m_InteropManagerImpl;
             if (item != null)
             {
