@@ -48,7 +48,7 @@ namespace FeatureSwitchInterop
             FeatureSwitchManager.RemoveObserver((IFeatureSwitchObserver*)_featureSwitchInteropManagerImpl);
         }
 
-        private unsafe void dtor()
+        private unsafe void ReleaseNativeResources()
         {
             FeatureSwitchInteropManagerImpl* item = _featureSwitchInteropManagerImpl;
             if (item != null)
@@ -85,7 +85,7 @@ namespace FeatureSwitchInterop
         {
             if (disposing)
             {
-                this.dtor();
+                this.ReleaseNativeResources();
             }
         }
 
