@@ -13,11 +13,11 @@ namespace FeatureSwitchInterop
         /// <summary>
         /// The one field spans only 8 of the declared 16 bytes.
         /// </summary>
-        private long lx;
+        private long _featureSwitchesUpdated;
 
         internal FeatureSwitchInteropManagerImpl(IntPtr featureSwitchesUpdated)
         {
-            lx = (long)featureSwitchesUpdated;
+            _featureSwitchesUpdated = (long)featureSwitchesUpdated;
         }
     }
 }
