@@ -12,21 +12,20 @@ namespace FeatureSwitchInterop
         public FeatureSwitchUpdatedDelegate m_FeatureSwitchUpdatedDelegate;
         public FeatureSwitchUpdatedCallback m_Callback;
         private unsafe InteropManagerImpl* m_InteropManagerImpl = null;
-        // Fields
         private IList<GCHandle> _GCHandleList;
 
         private unsafe void ReleaseNativeResources()
         {
-            int num = 0;
+            int index = 0;
             // The count check keeps the do-while from indexing an empty list.
             if (this._GCHandleList.Count > 0)
             {
                 do
                 {
-                    GCHandle handle = this._GCHandleList[num];
+                    GCHandle handle = this._GCHandleList[index];
                     handle.Free();
-                    num++;
-                } while (num < this._GCHandleList.Count);
+                    index++;
+                } while (index < this._GCHandleList.Count);
             }
             // Emptied so a second call does not free the same handles again.
             this._GCHandleList.Clear();
@@ -34,10 +33,10 @@ namespace FeatureSwitchInterop
             if (item != null)
             {
                 Module1.ahs(item);
-                Module1.@delete((void*)item, 12u);
+                Module1.@delete(item, 12u);
             }
             // Cleared so a later call skips the native release.
-            this.m_InteropManagerImpl = (InteropManagerImpl*)((void*)null);
+            this.m_InteropManagerImpl = null;
         }
 
         public void FeatureSwitchUpdateCallback()
@@ -69,7 +68,6 @@ namespace FeatureSwitchInterop
             }
         }
 
-        // Methods
         public void Dispose()
         {
             this.Dispose(true);
