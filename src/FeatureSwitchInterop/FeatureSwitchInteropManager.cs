@@ -9,8 +9,8 @@ namespace FeatureSwitchInterop
     public partial class FeatureSwitchInteropManager : IFeatureSwitchInteropManager, IDisposable
     {
         public event FeatureSwitchesUpdatedEventHandler FeatureSwitchesUpdated;
-        private unsafe delegate void FeatureSwitchesUpdatedDelegate();
-        private unsafe FeatureSwitchesUpdatedDelegate _FeatureSwitchesUpdatedDelegate;
+        private delegate void FeatureSwitchesUpdatedDelegate();
+        private FeatureSwitchesUpdatedDelegate _FeatureSwitchesUpdatedDelegate;
 
         private unsafe FeatureSwitchInteropManagerImpl* _featureSwitchInteropManagerImpl;
 
