@@ -11,13 +11,13 @@ namespace FeatureSwitchInterop.Tests
             using var manager = new FeatureSwitchInteropManager();
             IFeatureSwitchInteropManager switches = manager;
 
-            switches.RegisterFeature("job1.on", true);
-            switches.RegisterFeature("job1.off", false);
-            Assert.True(switches.IsFeatureEnabled("job1.on"));
-            Assert.False(switches.IsFeatureEnabled("job1.off"));
+            switches.RegisterFeature("LatestState.On", true);
+            switches.RegisterFeature("LatestState.Off", false);
+            Assert.True(switches.IsFeatureEnabled("LatestState.On"));
+            Assert.False(switches.IsFeatureEnabled("LatestState.Off"));
 
-            switches.RegisterFeature("job1.on", false);
-            Assert.False(switches.IsFeatureEnabled("job1.on"));
+            switches.RegisterFeature("LatestState.On", false);
+            Assert.False(switches.IsFeatureEnabled("LatestState.On"));
         }
 
         [Fact]
@@ -25,7 +25,7 @@ namespace FeatureSwitchInterop.Tests
         {
             using var manager = new FeatureSwitchInteropManager();
 
-            Assert.Throws<FeatureNotRegisteredException>(() => manager.IsFeatureEnabled("job2.never"));
+            Assert.Throws<FeatureNotRegisteredException>(() => manager.IsFeatureEnabled("NeverRegistered"));
         }
 
         [Fact]
@@ -36,16 +36,16 @@ namespace FeatureSwitchInterop.Tests
             int updates = 0;
             listener.FeatureSwitchesUpdated += () => updates++;
 
-            listener.RegisterFeature("job3", true);
+            listener.RegisterFeature("Updates", true);
             Assert.Equal(0, updates);
 
             listener.RegisterForUpdates();
-            listener.RegisterFeature("job3", false);
-            other.RegisterFeature("job3", true);
+            listener.RegisterFeature("Updates", false);
+            other.RegisterFeature("Updates", true);
             Assert.Equal(2, updates);
 
             listener.UnregisterForUpdates();
-            other.RegisterFeature("job3", false);
+            other.RegisterFeature("Updates", false);
             Assert.Equal(2, updates);
         }
 
@@ -60,10 +60,10 @@ namespace FeatureSwitchInterop.Tests
 
             disposed.Dispose();
             disposed.Dispose();
-            other.RegisterFeature("job4", true);
+            other.RegisterFeature("AfterDispose", true);
 
             Assert.Equal(0, updates);
-            Assert.True(other.IsFeatureEnabled("job4"));
+            Assert.True(other.IsFeatureEnabled("AfterDispose"));
         }
     }
 }
